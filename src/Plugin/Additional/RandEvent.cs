@@ -1,0 +1,148 @@
+using Akequ.Base;
+using Akequ.UI;
+using Mirror;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Plugin.Additional
+{
+    public class RandEvent : Room
+    {
+        public static List<events> Events=new List<events>();
+        private static readonly HashSet<string> GivableItems = new HashSet<string> { "SCP500", "MicroHID" };
+        public float jg = 360f;
+
+        public override void Init()
+        {
+            Add("给500", new Action(() => 
+            {
+                GameObject Textobj = UIManager.SpawnText();
+                Textobj.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                Text text = Textobj.GetComponentInChildren<Text>();
+                RectTransform rt = Textobj.GetComponent<RectTransform>();
+                Textobj.layer = 0;
+                text.horizontalOverflow = HorizontalWrapMode.Wrap;
+                text.verticalOverflow = VerticalWrapMode.Truncate;
+                text.raycastTarget = false;
+                rt.sizeDelta = new Vector2(200, 200);
+                text.text = "一位玩家得到了一粒SCP-500!";
+                text.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
+                text.color = Color.white;
+                text.fontSize = 35;
+                Textobj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 200, 0);
+                SendToServer("Give", "SCP500");
+                Invoke(new Action(() => 
+                {
+                    DestroyObject(Textobj);
+                }), 10);
+            }));
+            Add("给电磁炮", new Action(() =>
+            {
+                GameObject Textobj = UIManager.SpawnText();
+                Textobj.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                Text text = Textobj.GetComponentInChildren<Text>();
+                RectTransform rt = Textobj.GetComponent<RectTransform>();
+                Textobj.layer = 0;
+                text.horizontalOverflow = HorizontalWrapMode.Wrap;
+                text.verticalOverflow = VerticalWrapMode.Truncate;
+                text.raycastTarget = false;
+                rt.sizeDelta = new Vector2(200, 200);
+                text.text = "一位玩家得到了一个电磁炮!";
+                text.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
+                text.color = Color.white;
+                text.fontSize = 35;
+                Textobj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 200, 0);
+                SendToServer("Give", "MicroHID");
+                Invoke(new Action(() =>
+                {
+                    DestroyObject(Textobj);
+                }), 10);
+            }));
+            Add("随机广播", new Action(() => 
+            {
+                GameObject Textobj = UIManager.SpawnText();
+                Textobj.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                Text text = Textobj.GetComponentInChildren<Text>();
+                RectTransform rt = Textobj.GetComponent<RectTransform>();
+                Textobj.layer = 0;
+                text.horizontalOverflow = HorizontalWrapMode.Wrap;
+                text.verticalOverflow = VerticalWrapMode.Truncate;
+                text.raycastTarget = false;
+                rt.sizeDelta = new Vector2(200, 200);
+                text.text = "<color=yellow>欢迎加入示例服务器!</color>\nQQ群:123456789";
+                text.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
+                text.color = Color.white;
+                text.fontSize = 35;
+                Textobj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 200, 0);
+                Invoke(new Action(() =>
+                {
+                    DestroyObject(Textobj);
+                }), 10);
+            }));
+            Add("随机传送", new Action(() =>
+            {
+                ClassifiedCore.API.Players.PlayerTeleport(ClassifiedCore.API.Players.GetAllPlayer()[0]);
+                GameObject Textobj = UIManager.SpawnText();
+                Textobj.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                Text text = Textobj.GetComponentInChildren<Text>();
+                RectTransform rt = Textobj.GetComponent<RectTransform>();
+                Textobj.layer = 0;
+                text.horizontalOverflow = HorizontalWrapMode.Wrap;
+                text.verticalOverflow = VerticalWrapMode.Truncate;
+                text.raycastTarget = false;
+                rt.sizeDelta = new Vector2(200, 200);
+                text.text = "一个人被随机传送走了!!!";
+                text.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
+                text.color = Color.white;
+                text.fontSize = 35;
+                Textobj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 200, 0);
+                Invoke(new Action(() =>
+                {
+                    DestroyObject(Textobj);
+                }), 10);
+            }));
+        }
+
+        public override void Update()
+        {
+            if (netEvent.isClient)
+            {
+                float t = Time.deltaTime;
+                jg -= t;
+                if (jg <= 0)
+                {
+                    int select = UnityEngine.Random.Range(0, Events.Count);
+                    Events[select].action.Invoke();
+                    SendToServer("Log", "正在运行随机事件:" + Events[select].name);
+                    jg = 360;
+                }
+            }
+        }
+        public void Give(string item)
+        {
+            if (item == null || !GivableItems.Contains(item))
+            {
+                return;
+            }
+            Player[] players = ClassifiedCore.API.Players.GetAllPlayer();
+            players[UnityEngine.Random.Range(0,players.Length)].GiveItem(item);
+        }
+        public void Log(string s)
+        {
+            Debug.Log(s);
+        }
+        public static void Add(string name, Action action)
+        {
+            Events.Add(new events() { name = name, action = action });
+        }
+
+        public class events
+        {
+            public string name;
+            public Action action;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Akequ.Base;
+using Akequ.UI;
+using Mirror;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Plugin.Additional
+{
+    public class UserData : Room
+    {
+        public override void Init()
+        {
+            if (netEvent.isClient)
+            {
+                Player player = PlayerUtilities.GetLocalPlayer();
+                GameObject test = UIManager.SpawnText();
+                test.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                test.transform.localPosition = Vector3.zero;
+                test.transform.localScale = Vector3.one;
+                RectTransform rt = test.GetComponent<RectTransform>();
+                rt.anchoredPosition = new Vector3(0, -350, 0);
+                rt.sizeDelta = new Vector2(390, 190);
+                Text text = test.GetComponentInChildren<Text>();
+                text.color = Color.white;
+                text.alignment = TextAnchor.UpperCenter;
+                text.text = "[<color=green>" + player.accountName + "</color>]欢迎加入<color=yellow>示例服务器!</color>\n<color=red>请不要违反规则!</color>";
+                text.raycastTarget = false;
+            }
+        }
+    }
+}
