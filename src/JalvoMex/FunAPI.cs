@@ -52,18 +52,18 @@ namespace JalvoMex    // 名称空间
     {
         /// <summary>
         /// Picks distinct indexes into the current player list. Each repeated index raises len, so
-        /// both the loop bound and the range grow until the list holds len+1 distinct values.
+        /// the loop runs until the list holds len+1 distinct values.
         /// </summary>
         public static Player[] GetRandomPlayer(int len)
         {
             List<int> list = new List<int>();
             List<Player> list2 = new List<Player>();
             int i = 0;
-            // The loop runs while i <= len, so it can collect one more index than requested. With
-            // len 0, Random.Range(0, 0) returns 0 and one player is still picked.
+            // The loop runs while i <= len, so it collects one more index than requested. With
+            // len 0, one player is still picked.
             while (i <= len)
             {
-                int a = Random.Range(0, len);
+                int a = Random.Range(0, Object.FindObjectsOfType<Player>().Length);
                 if (list.Contains(a))
                 {
                     len++;
@@ -74,8 +74,7 @@ namespace JalvoMex    // 名称空间
             }
             foreach (int index in list)
             {
-                // The player list is fetched again on every pass and not cached. Once len has
-                // grown past the player count, the index can fall outside the array and throw.
+                // The player list is fetched again on every pass and not cached.
                 list2.Add(Object.FindObjectsOfType<Player>()[index]);
             }
             return list2.ToArray();

@@ -62,9 +62,7 @@ namespace ClassifiedCore.API
             List<string> classProxys = new List<string>();
             foreach (Player player in GetAllPlayer())
             {
-                // Throws if any player's class is not a PlayerClassProxy, because
-                // GetPlayerClassProxy then returns null.
-                classProxys.Add(GetPlayerClassProxy(player).GetName());
+                classProxys.Add(player.playerClass.GetName());
             }
             return classProxys.ToArray();
         }

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static ClassifiedCore.API;
+using API = ClassifiedCore.API;
 using Object = UnityEngine.Object;
 
 namespace Plugin.Additional

@@ -3,7 +3,7 @@ using Mirror;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static ClassifiedCore.API;
+using API = ClassifiedCore.API;
 using Object = UnityEngine.Object;
 
 namespace Plugin.Additional

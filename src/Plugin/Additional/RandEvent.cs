@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Plugin.Additional
 {
-    public class RandEvent : Room
+    public class RandomEvent : Room
     {
         public static List<events> Events=new List<events>();
         private static readonly HashSet<string> GivableItems = new HashSet<string> { "SCP500", "MicroHID" };

@@ -2,7 +2,7 @@ using Akequ.Base;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static ClassifiedCore.API;
+using API = ClassifiedCore.API;
 using Object = UnityEngine.Object;
 
 namespace Plugin.Additional

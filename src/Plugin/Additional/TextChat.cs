@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ControlFreak2;
-using static ClassifiedCore.API;
+using API = ClassifiedCore.API;
 using Object = UnityEngine.Object;
 
 namespace Plugin.Additional

@@ -187,8 +187,7 @@ namespace Plugin.Classes
         }
         /// <summary>
         /// canSpawn is cleared before the loop, so requests arriving during the cooldown do
-        /// nothing. The cast uses as, so a player whose class is not a PlayerClassProxy gives null
-        /// and the GetTeamID call throws.
+        /// nothing.
         /// </summary>
         public void SpawnGermanyPolice()
         {
@@ -199,7 +198,7 @@ namespace Plugin.Classes
                 Player[] players = ClassifiedCore.API.Players.GetAllPlayer();
                 foreach (Player p in players)
                 {
-                    if ((p.playerClass as PlayerClassProxy).GetTeamID() == "Spectator")
+                    if (p.playerClass.GetTeamID() == "Spectator")
                     {
                         // SetClass runs the 党卫军 Init for that player, which spawns them at an
                         // mtfSpawn point.

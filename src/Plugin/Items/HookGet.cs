@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Akequ.Base;
-using JalvoMex.玩家;
-using JalvoMex.实体;
 using UnityEngine;
 using JalvoMex;
 using 物品类 = JalvoMex.Debug;

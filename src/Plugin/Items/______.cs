@@ -1,8 +1,5 @@
 using System;
 using Akequ.Base;
-using JalvoMex.玩家;
-using JalvoMex.实体;
-using JalvoMex.原生实现;
 using UnityEngine;
 namespace Plugin.Items
 {
