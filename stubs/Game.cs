@@ -107,7 +107,8 @@ public static class Game
         new GameObject("MainCamera").transform.parent = recoil.transform;
         Player player = body.AddComponent<Player>();
         player.playerId = ++lastId;
-        player.accountUID = 10000 + lastId;
+        // The account UID comes from the name, so that a data file (the music replacement's) can name a player.
+        player.accountUID = 76561190000000000 + (name.Aggregate(7, (h, c) => h * 31 + c) & 0xFFFFFF);
         player.accountName = name;
         player.isAdmin = admin;
         player.isLocalPlayer = local;

@@ -21,7 +21,7 @@ public class RoomTests : GameTest
         Game.Click("发送");
         Assert.All(new[] { alice, bob }, p => Assert.IsType<Spectator>(p.playerClass));
         Assert.Contains("Bob died: 被管理员Alice杀死", Output);
-        Assert.Contains("[10001:Alice]执行命令kill 执行状态:OK", Log("AdminConsoleLog"));
+        Assert.Contains($"[{alice.accountUID}:Alice]执行命令kill 执行状态:OK", Log("AdminConsoleLog"));
         Game.Click("GM面板");
         Assert.DoesNotContain("[发送]", Screen);
     }
@@ -35,7 +35,7 @@ public class RoomTests : GameTest
         Game.Type("dance");
         Game.Click("发送");
         Assert.Equal("科比", alice.playerClass.GetName());
-        Assert.Contains("[10001:Alice]执行命令dance 执行状态:Error", Log("AdminConsoleLog"));
+        Assert.Contains($"[{alice.accountUID}:Alice]执行命令dance 执行状态:Error", Log("AdminConsoleLog"));
         Room before = Game.rooms[0];
         Game.Type("restart");
         Game.Click("发送");
