@@ -51,8 +51,7 @@ public static class Game
         }
         for (int i = 1; i <= 3; i++) new GameObject("Door" + i).AddComponent<Door>();
         ACES.singleton = new GameObject("ACES").AddComponent<ACES>();
-        HookManager.instance = new GameObject("HookManager").AddComponent<HookManager>();
-        HookManager.AddAfter("RestartRoundAP", args => Restart());
+        NewHookManager();
 
         info = (PluginInfo)Activator.CreateInstance(plugin.GetTypes().First(t => t.IsSubclassOf(typeof(PluginInfo))));
         Console.WriteLine($"Plug-in {info.Name} {info.Version} ({info.Id})");
@@ -87,11 +86,20 @@ public static class Game
         }
     }
 
+    /// <summary>A new round's hooks: the game listens to RestartRoundAP; the rooms add theirs again when they spawn.</summary>
+    static void NewHookManager()
+    {
+        Object.Destroy(HookManager.instance);
+        HookManager.instance = new GameObject("HookManager").AddComponent<HookManager>();
+        HookManager.AddAfter("RestartRoundAP", args => Restart());
+    }
+
     /// <summary>The game's answer to RestartRoundAP: everyone back to Spectator, the HUD cleared, the rooms spawned again.</summary>
     static void Restart()
     {
         Console.WriteLine("Round restart");
         timers.Clear();
+        NewHookManager();
         foreach (Transform child in GameObject.Find("PlayerCanvas").transform.children.ToList()) Object.Destroy(child.gameObject);
         foreach (Player player in Object.FindObjectsOfType<Player>()) player.SetClass("Spectator");
         SpawnRooms();
