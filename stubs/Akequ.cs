@@ -99,7 +99,7 @@ namespace Akequ.Base
         public virtual string GetName() => GetType().Name;
     }
 
-    public enum CommandSenderType { Client, Server }
+    public enum CommandSenderType { Client }
 
     /// <summary>Data only: the stand-in does not enforce it.</summary>
     [AttributeUsage(AttributeTargets.Method)]

@@ -226,26 +226,23 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = true;
             Console.WriteLine($"AudioSource.Play: clip {clip?.name} loop {loop} volume {volume}");
         }
 
         public void Stop()
         {
-            isPlaying = false;
             Console.WriteLine($"AudioSource.Stop: clip {clip?.name} loop {loop} volume {volume}");
         }
     }
 
-    public enum AudioType { UNKNOWN, MPEG, OGGVORBIS, WAV }
-    public enum KeyCode { None, T, Return, Escape, Space }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum AudioType { MPEG }
+    public enum KeyCode { None, T }
+    public enum TextAnchor { UpperCenter, LowerLeft }
+    public enum HorizontalWrapMode { Wrap }
+    public enum VerticalWrapMode { Truncate }
 }
 
 namespace UnityEngine.Networking { internal class Placeholder { } }

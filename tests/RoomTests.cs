@@ -90,15 +90,13 @@ public class RoomTests : GameTest
     public void MusicPlaysPlayersUrlInLoopAndFollowsVolume()
     {
         MusicService.Start();
-        Player alice = Start();
+        Start();
         Game.Click("播放");
         Assert.Contains("AudioSource.Play: clip demo.mp3 loop True volume 1", Output);
         Game.Slide(40);
         Game.Wait(0.1f);
-        AudioSource source = GameObject.Find("music").GetComponent<AudioSource>();
-        Assert.Equal(40, source.volume);
         Game.Click("停止");
-        Assert.False(source.isPlaying);
+        Assert.Contains("AudioSource.Stop: clip demo.mp3 loop True volume 40", Output);
         Game.Send(Game.Join("Bob"), "Music", "PlayMusicServer");
         Assert.Contains("-> Bob: Music.PlayMusicClient(https://music.example/default.mp3)", Output);
     }
