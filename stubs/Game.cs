@@ -27,7 +27,7 @@ public static class Game
     static PluginInfo info;
 
     /// <summary>Loads the plug-in into a new scene: joins the local player (host mode), then spawns the rooms.</summary>
-    public static PluginInfo Start(Assembly pluginAssembly, string localName = "Host", bool admin = false,
+    public static void Start(Assembly pluginAssembly, string localName = "Host", bool admin = false,
         bool dedicatedServer = false, string platform = "Windows", string configFile = null)
     {
         GameObject.roots.Clear();
@@ -57,7 +57,6 @@ public static class Game
         Console.WriteLine($"Plug-in {info.Name} {info.Version} ({info.Id})");
         if (!dedicated) Join(localName, admin, true);
         SpawnRooms();
-        return info;
     }
 
     static void SpawnRooms()
