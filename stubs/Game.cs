@@ -156,9 +156,8 @@ public static class Game
             foreach (Player player in Object.FindObjectsOfType<Player>())
                 (player.playerClass as PlayerClassProxy)?.pluginClass.Update();
             keyDown = KeyCode.None;
-            while (timers.Count > 0 && timers.Min(t => t.due) <= time)
+            while (timers.Count > 0 && timers.MinBy(t => t.due) is var timer && timer.due <= time)
             {
-                var timer = timers.OrderBy(t => t.due).First();
                 timers.Remove(timer);
                 timer.action();
             }
