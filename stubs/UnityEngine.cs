@@ -114,7 +114,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform p) => parent = p;
+        public void SetParent(Transform p, bool worldPositionStays = true) => parent = p;
         public Transform GetChild(int index) => children[index];
 
         public Transform Find(string path)

@@ -30,7 +30,9 @@ public class ClassTests : GameTest
     [Fact]
     public void O5SpawnsWithCardAndEscapesWithoutText()
     {
-        Start();
+        Player alice = Start();
+        alice.SetClass("O5");
+        Assert.Equal("O5Card", Items(alice));
         Player bob = Game.Join("Bob");
         bob.SetClass("O5");
         Assert.Equal(70, bob.health);
@@ -108,9 +110,11 @@ public class ClassTests : GameTest
     [Fact]
     public void SsTrooperSpawnsInGermanTeam()
     {
-        Start();
+        Player alice = Start();
+        alice.SetClass("党卫军");
         Player bob = Game.Join("Bob");
         bob.SetClass("党卫军");
+        Assert.Equal(Items(bob), Items(alice));
         Assert.Equal(160, bob.health);
         Assert.True(AtSpawn(bob, "mtfSpawn"));
         Assert.Equal("德意志", bob.playerClass.GetTeamID());

@@ -96,7 +96,7 @@ public class RoomTests : GameTest
         Game.Slide(40);
         Game.Wait(0.1f);
         Game.Click("停止");
-        Assert.Contains("AudioSource.Stop: clip demo.mp3 loop True volume 40", Output);
+        Assert.Contains("AudioSource.Stop: clip demo.mp3 loop True volume 0.4", Output);
         Game.Send(Game.Join("Bob"), "Music", "PlayMusicServer");
         Assert.Contains("-> Bob: Music.PlayMusicClient(https://music.example/default.mp3)", Output);
     }
@@ -115,6 +115,18 @@ public class RoomTests : GameTest
         Assert.Contains("Alice died: 死于Omega核弹的爆炸中", Output);
         Game.Wait(10);
         Assert.DoesNotContain("Omega", Screen);
+    }
+
+    [Fact]
+    public void OmegaDetonatesOnTheServersOwnTimer()
+    {
+        Start(dedicated: true, config: "OmegaRunTime=1\nOmegaBoomTime=100");
+        Player bob = Game.Join("Bob");
+        bob.SetClass("Guard");
+        Game.Wait(100.9f);
+        Assert.Equal(125, bob.health);
+        Game.Wait(0.2f);
+        Assert.Single(Regex.Matches(Output, "Bob died: 死于Omega核弹的爆炸中"));
     }
 
     [Fact]
@@ -142,17 +154,34 @@ public class RoomTests : GameTest
     }
 
     [Fact]
-    public void RandomEventsGiveOnlyScp500AndMicroHidAndTeleport()
+    public void RandomEventsShowTheirNotices()
     {
         Start();
-        Player bob = Game.Join("Bob");
-        bob.SetClass("科比");
-        foreach (RandomEvent.events e in RandomEvent.Events.TakeLast(4)) e.action();
+        Game.Join("Bob").SetClass("科比");
+        foreach (RandomEvent.events e in RandomEvent.Events) e.action();
         Assert.All(Notices, n => Assert.Contains(n, Screen));
-        var given = Players().SelectMany(p => p.items).OfType<string>().ToList();
-        Assert.Contains("SCP500", given);
-        Assert.Contains("MicroHID", given);
-        Game.Send(bob, "RandomEvent", "Give", "AK15");
+    }
+
+    [Fact]
+    public void ServerPicksOneEventForAllAndGivesItsScp500OrMicroHidOnce()
+    {
+        Start(dedicated: true);
+        Player bob = Game.Join("Bob"), carl = Game.Join("Carl");
+        string[] items = { "SCP500", "MicroHID" };
+        int gives = 0;
+        for (int i = 0; i < 8; i++)
+        {
+            Game.Wait(360);
+            var picks = Regex.Matches(Output, @"-> Bob: RandomEvent.RunEvent\((\d)\)\n-> Carl: RandomEvent.RunEvent\(\1\)");
+            Assert.Equal(i + 1, picks.Count);
+            int pick = int.Parse(picks[i].Groups[1].Value);
+            if (pick >= 2) continue;
+            gives++;
+            Game.Send(bob, "RandomEvent", "Give", "AK15");
+            foreach (Player client in new[] { bob, carl }) Game.Send(client, "RandomEvent", "Give", items[pick]);
+        }
+        Assert.InRange(gives, 1, 7);
+        Assert.Equal(gives, Players().Sum(p => p.items.Count));
         Assert.DoesNotContain("AK15", Players().SelectMany(p => p.items));
     }
 
@@ -168,6 +197,10 @@ public class RoomTests : GameTest
         Assert.Contains("<color=green>混沌分裂者</color>\n已进入设施!", Screen);
         Game.Wait(10);
         Assert.DoesNotContain("已进入设施", Screen);
+        Start(dedicated: true);
+        Game.Join("Bob");
+        Game.Hook("onSupportRequest", "MTF");
+        Assert.Contains("-> Bob: SupportSpawn.SpawnText(<color=blue>九尾狐</color>\n已进入设施!, 10)", Output);
     }
 
     [Fact]
@@ -181,7 +214,7 @@ public class RoomTests : GameTest
         Assert.Contains("textChat", InputController.keyLocks);
         Game.Type("hello");
         Game.Click("发送");
-        Assert.Contains("<color=#00FF00>[全体]</color> <color=#DCDCDC>(已死亡)</color> <color=red></color><color=#00EEEE>游戏名</color>: Alice <color=#FFC125>说</color>: hello", Screen);
+        Assert.Contains("<color=#00FF00>[全体]</color> <color=#DCDCDC>(已死亡)</color> <color=#00EEEE>游戏名</color>: Alice <color=#FFC125>说</color>: hello", Screen);
         Assert.Contains("-> Bob: TextChat.GetMessageClient(hello, 1)", Output);
         Game.Key(KeyCode.T);
         Game.Wait(0.1f);

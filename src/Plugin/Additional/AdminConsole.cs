@@ -35,16 +35,14 @@ namespace Plugin.Additional
 
             if (netEvent.isClient)
             {
-                Player player = PlayerUtilities.GetLocalPlayer();
-
                 GameObject planeTrans = GameObject.Find("PlayerCanvas");
                 GameObject button = UIManager.SpawnButton();
                 SendToServer("send_data", button.name);
                 button.name = "showButton_jalvomex";
                 SendToServer("send_data", button.name);
+                button.transform.parent = planeTrans.transform;
                 button.transform.localPosition = Vector3.zero;
                 button.transform.localScale = Vector3.one;
-                button.transform.parent = planeTrans.transform;
 
                 RectTransform rectTransform = button.GetComponent<RectTransform>();
                 rectTransform.sizeDelta = new(80, 80);
@@ -132,7 +130,7 @@ namespace Plugin.Additional
                 // 按钮绑定点击事件
                 UIManager.BindAction(buttons.onClick, () =>
                 {
-                    SendToServer("GetCommand", Ch_pwd.text, player.accountName, player.accountUID);
+                    SendToServer("GetCommand", Ch_pwd.text);
                     Ch_pwd.text = "";
                 });
 
@@ -154,8 +152,14 @@ namespace Plugin.Additional
             Object.Destroy(GameObject.Find("showButton_jalvomex"));
         }
 
-        public void GetCommand(string command, string name, long id)
+        public void GetCommand(string command, NetworkConnectionToClient conn)
         {
+            // 身份取自连接，只有管理员可以执行命令
+            Player player = PlayerUtilities.GetServerPlayer(conn);
+            if (!player.isAdmin)
+                return;
+            string name = player.accountName;
+            long id = player.accountUID;
             command = command.ToLower();
             command = command.Replace("/", "");
             string message = String.Empty;

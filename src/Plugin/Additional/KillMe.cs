@@ -14,9 +14,9 @@ namespace Plugin.Additional
             {
                 Transform canv = GameObject.Find("PlayerCanvas").transform;
                 GameObject panel = UIManager.SpawnImage();
+                panel.transform.parent = canv;
                 panel.transform.localPosition = Vector3.zero;
                 panel.transform.localScale = Vector3.one;
-                panel.transform.parent = canv;
                 RectTransform panelTrs = panel.GetComponent<RectTransform>();
                 panelTrs.anchoredPosition = new Vector3(0, 50, 0);
                 panelTrs.sizeDelta = new Vector2(400, 300);

@@ -26,8 +26,8 @@ namespace Plugin.Additional
                 volume.transform.localPosition = Vector3.zero;
                 volume.transform.localScale = Vector3.one;
                 Volume = volume.GetComponent<UnityEngine.UI.Slider>();
-                Volume.value = 100f;
                 Volume.maxValue = 100f;
+                Volume.value = 100f;
                 Volume.minValue = 0f;
                 GameObject playMusicButton = UIManager.SpawnButton();
                 playMusicButton.transform.localPosition = Vector3.zero;
@@ -39,9 +39,9 @@ namespace Plugin.Additional
 
 
 
-                playMusicButton.transform.parent = planeTrans;
-                stopMusicButton.transform.parent = planeTrans;
-                volume.transform.parent = planeTrans;
+                playMusicButton.transform.SetParent(planeTrans, false);
+                stopMusicButton.transform.SetParent(planeTrans, false);
+                volume.transform.SetParent(planeTrans, false);
 
                 RectTransform playMusicButtonRectTransform = playMusicButton.GetComponent<RectTransform>();
                 RectTransform stopMusicButtonRectTransform = stopMusicButton.GetComponent<RectTransform>();
@@ -101,7 +101,7 @@ namespace Plugin.Additional
         public override void Update()
         {
             if (netEvent.isClient && audioSource != null)
-                audioSource.volume = Volume.value; // 调整音量
+                audioSource.volume = Volume.value / Volume.maxValue; // 调整音量，AudioSource的音量为0到1
         }
 
         public void playMusic(AudioClip clip, bool isLoop)

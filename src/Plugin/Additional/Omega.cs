@@ -20,6 +20,9 @@ namespace Plugin.Additional
         {
             // 进入回合时重置时间
             run = Omega_Run_Time;
+            // 爆炸由服务端按同样的时间自己执行，客户端只显示提示
+            if (netEvent.isServer && Omega_Is_Open)
+                Invoke(OmegaBoom, Omega_Run_Time + Omega_Boom_Time);
         }
 
         public override void Update()
@@ -45,7 +48,7 @@ namespace Plugin.Additional
             }
         }
 
-        public void OmegaBoom()
+        private void OmegaBoom()
         {
             DamageHandler dm1 = new()
             {
@@ -67,6 +70,7 @@ namespace Plugin.Additional
             #region 提示文本容器
 
             GameObject TextObj = UIManager.SpawnText();
+            TextObj.transform.parent = planeTrans;
             TextObj.transform.localPosition = Vector3.zero;
             TextObj.transform.localScale = Vector3.one;
             //获取文字容器
@@ -74,7 +78,6 @@ namespace Plugin.Additional
             //获取对应的transform文件
             RectTransform TextObjRect = TextObj.GetComponentInChildren<RectTransform>();
 
-            TextObj.transform.parent = planeTrans;
             TextObjRect.anchoredPosition = new Vector3(0, 150, 0f);
             TextObjRect.sizeDelta = new Vector2(500, 500);
 
@@ -96,7 +99,6 @@ namespace Plugin.Additional
                 Invoke(() =>
                 {
                     TextObjText.text = $"==========WARNING=========\nOmega核弹已爆炸!\n==========WARNING=========";
-                    SendToServer("OmegaBoom");
                     SendToServer("Log", "Omega已爆炸");
 
 

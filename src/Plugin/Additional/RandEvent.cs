@@ -14,9 +14,13 @@ namespace Plugin.Additional
         public static List<events> Events=new List<events>();
         private static readonly HashSet<string> GivableItems = new HashSet<string> { "SCP500", "MicroHID" };
         public float jg = 360f;
+        // 服务端选出事件后，只给第一个请求发一次物品
+        bool canGive = false;
 
         public override void Init()
         {
+            // 新回合重新添加事件，不保留上一回合的
+            Events.Clear();
             Add("给500", new Action(() => 
             {
                 GameObject Textobj = UIManager.SpawnText();
@@ -108,25 +112,32 @@ namespace Plugin.Additional
 
         public override void Update()
         {
-            if (netEvent.isClient)
+            // 由服务端计时并选出事件，所有客户端运行同一个事件
+            if (netEvent.isServer)
             {
                 float t = Time.deltaTime;
                 jg -= t;
                 if (jg <= 0)
                 {
                     int select = UnityEngine.Random.Range(0, Events.Count);
-                    Events[select].action.Invoke();
-                    SendToServer("Log", "正在运行随机事件:" + Events[select].name);
+                    canGive = true;
+                    SendToEveryone("RunEvent", select);
+                    Log("正在运行随机事件:" + Events[select].name);
                     jg = 360;
                 }
             }
         }
+        public void RunEvent(int select)
+        {
+            Events[select].action.Invoke();
+        }
         public void Give(string item)
         {
-            if (item == null || !GivableItems.Contains(item))
+            if (!canGive || item == null || !GivableItems.Contains(item))
             {
                 return;
             }
+            canGive = false;
             Player[] players = ClassifiedCore.API.Players.GetAllPlayer();
             players[UnityEngine.Random.Range(0,players.Length)].GiveItem(item);
         }

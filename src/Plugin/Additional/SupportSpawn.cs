@@ -11,9 +11,10 @@ namespace Plugin.Additional
     {
         public override void Init()
         {
-            if (netEvent.isClient)
+            // 钩子只在服务端注册一次，不由每个客户端请求
+            if (netEvent.isServer)
             {
-                SendToServer("request");
+                request();
             }
         }
 

@@ -201,7 +201,7 @@ namespace Plugin.Additional
             {
                 float deltaTime = Time.deltaTime;
 
-                foreach (var message in messages)
+                foreach (var message in messages.ToList())
                 {
                     message.leftTime -= deltaTime;
                     if (message.leftTime <= 0)
@@ -209,7 +209,6 @@ namespace Plugin.Additional
                         // 移除
                         messages.Remove(message);
                         ReRender();
-                        break;
                     }
                 }
             }
@@ -265,7 +264,7 @@ namespace Plugin.Additional
             bool selfIsSpectator = localPlayer.playerClass == null ? true : localPlayer.playerClass.GetType().Name == "Spectator";
             bool sendIsSpectator = player.playerClass == null ? true : player.playerClass.GetType().Name == "Spectator";
 
-            bool isTag = (player.globalTag != "" || localPlayer.globalTag != "" || player.globalTag != null || localPlayer.globalTag != null);
+            bool isTag = !string.IsNullOrEmpty(player.globalTag);
 
             if (sendIsSpectator && !selfIsSpectator)
             {

@@ -54,10 +54,6 @@ namespace Plugin.Classes
                 playerModel.transform.localRotation = Quaternion.identity;
                 playerModel.transform.localScale = new Vector3(1.45f, 1.45f, 1.45f);
                 PlayerUtilities.SpawnHitboxes(player, playerModel);
-
-                // The card is given only on the non-local branch, which also covers a dedicated
-                // server with no local player. The host's own player does not get it here.
-                player.GiveItem("O5Card");
             }
             if (player.isServer)
             {
@@ -74,6 +70,7 @@ namespace Plugin.Classes
                     Vector3 point = spawns[Random.Range(0, spawns.Length)].transform.position;
                     player.Teleport(new Vector3(point.x, point.y + 1.25f, point.z));
                 }
+                player.GiveItem("O5Card");
                 player.SetSpeed(3.25f, 8.5f);
             }
         }

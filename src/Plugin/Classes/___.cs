@@ -74,13 +74,6 @@ namespace Plugin.Classes
                 // Hitboxes are built from the model, so the model must already be parented, placed
                 // and scaled before this call.
                 PlayerUtilities.SpawnHitboxes(player, playerModel);
-                // 玩家 Give物品
-                player.GiveItem("AK15");
-                player.GiveItem("FragGrenade");
-                player.GiveItem("MTFOperativeCard");
-                player.GiveItem("Ammo.A762x39");
-                player.GiveItem("Ammo.A762x39");
-                player.GiveItem("Ammo.A762x39");
             }
 
             // On a host this block runs after the local-player block. The 3.25 / 8.5 speeds set
@@ -104,6 +97,13 @@ namespace Plugin.Classes
                     Vector3 place = obj[Random.Range(0, obj.Length)].transform.position;
                     player.Teleport(new Vector3(place.x, place.y + 1.25f, place.z));
                 }
+                // 玩家 Give物品
+                player.GiveItem("AK15");
+                player.GiveItem("FragGrenade");
+                player.GiveItem("MTFOperativeCard");
+                player.GiveItem("Ammo.A762x39");
+                player.GiveItem("Ammo.A762x39");
+                player.GiveItem("Ammo.A762x39");
                 // 玩家 走动速度
                 player.SetSpeed(3.25f, 8.5f);
             }

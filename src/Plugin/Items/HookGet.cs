@@ -15,6 +15,8 @@ namespace Plugin.Items
     {
         private GameObject model;
         int i = 0;
+        // 已添加过日志回调的Hook，再次使用时不重复添加
+        private HashSet<string> logged = new HashSet<string>();
         public override void Init()
         {
             // The world model is parented to the pickup when no player holds the item, otherwise
@@ -96,10 +98,11 @@ namespace Plugin.Items
                 // The cast assumes the field's exact type; any other type throws
                 // InvalidCastException.
                 var hooks = (Dictionary<string, List<Action<object[]>>>)hooksField.GetValue(hookManager);
-                // Each use adds another set of callbacks, so after n uses every hook call is
-                // logged n times.
+                // Each hook gets one logging callback; a later use adds it only to new hooks.
                 foreach (var kvp in hooks)
                 {
+                    if (!logged.Add(kvp.Key))
+                        continue;
                     debug.Log("正在添加事件 Hook: " + kvp.Key, "info");
                     // 添加新的 Action
                     HookManager.Add(kvp.Key, new Action<object[]>((obj) =>
@@ -132,14 +135,14 @@ namespace Plugin.Items
                 var hooks = (Dictionary<string, List<Action<object[]>>>)afterHooksField.GetValue(hookManager);
                 foreach (var kvp in hooks)
                 {
+                    if (!logged.Add(kvp.Key))
+                        continue;
                     debug.Log("正在添加事件 Hook: " + kvp.Key, "info");
                     // 添加新的 Action
                     HookManager.Add(kvp.Key, new Action<object[]>((obj) =>
                     {
                         debug.Log("运行Hook中:" + kvp.Key, "SERVER");
-                        // Unlike the hooks callback, a null argument array here throws on
-                        // obj.Length.
-                        if (obj.Length == 0)
+                        if (obj == null || obj.Length == 0)
                         {
                             debug.Log("参数:空", "SERVER");
                         }
