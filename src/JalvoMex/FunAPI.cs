@@ -56,28 +56,28 @@ namespace JalvoMex    // 名称空间
         /// </summary>
         public static Player[] GetRandomPlayer(int len)
         {
-            List<int> list = new List<int>();
-            List<Player> list2 = new List<Player>();
+            List<int> indexes = new List<int>();
+            List<Player> players = new List<Player>();
             int i = 0;
             // The loop runs while i <= len, so it collects one more index than requested. With
             // len 0, one player is still picked.
             while (i <= len)
             {
-                int a = Random.Range(0, Object.FindObjectsOfType<Player>().Length);
-                if (list.Contains(a))
+                int index = Random.Range(0, Object.FindObjectsOfType<Player>().Length);
+                if (indexes.Contains(index))
                 {
                     len++;
                 }
                 else
-                    list.Add(a);
+                    indexes.Add(index);
                 i++;
             }
-            foreach (int index in list)
+            foreach (int index in indexes)
             {
                 // The player list is fetched again on every pass and not cached.
-                list2.Add(Object.FindObjectsOfType<Player>()[index]);
+                players.Add(Object.FindObjectsOfType<Player>()[index]);
             }
-            return list2.ToArray();
+            return players.ToArray();
         }
 
         public static void _173逃亡(string adminName)
@@ -95,15 +95,15 @@ namespace JalvoMex    // 名称空间
         {
             CustomLogger.LogInFile("娱乐.log", "MTFvsChaos", adminName + "开启了MTFvsChaos");
             int len = Object.FindObjectsOfType<Player>().Length;
-            Player[] ss = Object.FindObjectsOfType<Player>();
+            Player[] players = Object.FindObjectsOfType<Player>();
             // Odd counts put the extra player on Chaos: with 5 players, MTF gets 2 and Chaos gets
             // 3.
             int half = len / 2;
             Player[] MTF = new Player[half];
             Player[] Chaos = new Player[len - half];
 
-            System.Array.Copy(ss, 0, MTF, 0, half);
-            System.Array.Copy(ss, half, Chaos, 0, len - half);
+            System.Array.Copy(players, 0, MTF, 0, half);
+            System.Array.Copy(players, half, Chaos, 0, len - half);
 
             foreach (Player s in MTF)
                 s.SetClass("MTFCommander");

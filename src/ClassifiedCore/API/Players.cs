@@ -59,12 +59,12 @@ namespace ClassifiedCore.API
         /// </summary>
         public static string[] GetAllPlayerClass()
         {
-            List<string> classProxys = new List<string>();
+            List<string> classNames = new List<string>();
             foreach (Player player in GetAllPlayer())
             {
-                classProxys.Add(player.playerClass.GetName());
+                classNames.Add(player.playerClass.GetName());
             }
-            return classProxys.ToArray();
+            return classNames.ToArray();
         }
 
         /// <summary>

@@ -51,25 +51,25 @@ namespace Plugin.Additional
                 Text text = button.GetComponentInChildren<Text>();
                 Image image = button.GetComponent<Image>();
                 image.color = new Color(1.0f, 1.0f, 1.0f, 0.2941f);
-                Button button1 = button.GetComponent<Button>();
+                Button gmButton = button.GetComponent<Button>();
                 text.text = "GM面板";
                 text.color = Color.green;
 
                 #region 创建GM面板
 
-                GameObject gameObject1 = UIManager.SpawnImage();
-                gameObject1.transform.parent = planeTrans.transform;
-                gameObject1.transform.localPosition = Vector3.zero;        //设置图片位置
-                gameObject1.transform.localScale = Vector3.one;            //设置大小
-                gameObject1.GetComponent<Image>().color = new UnityEngine.Color();
-                RectTransform rectTransform1 = gameObject1.GetComponent<RectTransform>();
-                rectTransform1.anchoredPosition = new Vector3(-240, -25, 0f);
+                GameObject gmPanel = UIManager.SpawnImage();
+                gmPanel.transform.parent = planeTrans.transform;
+                gmPanel.transform.localPosition = Vector3.zero;        //设置图片位置
+                gmPanel.transform.localScale = Vector3.one;            //设置大小
+                gmPanel.GetComponent<Image>().color = new UnityEngine.Color();
+                RectTransform gmPanelRect = gmPanel.GetComponent<RectTransform>();
+                gmPanelRect.anchoredPosition = new Vector3(-240, -25, 0f);
 
 
                 // 创建输入框
                 GameObject InputField = UIManager.SpawnInputField();
 
-                InputField.transform.parent = gameObject1.transform;
+                InputField.transform.parent = gmPanel.transform;
                 InputField.transform.localPosition = Vector3.zero;        //设置位置
                 InputField.transform.localScale = Vector3.one;            //设置大小
 
@@ -90,12 +90,12 @@ namespace Plugin.Additional
                 #endregion
 
                 // 获取输入框组件
-                UnityEngine.UI.InputField Ch_pwd = InputField.GetComponent<UnityEngine.UI.InputField>();
+                UnityEngine.UI.InputField commandInput = InputField.GetComponent<UnityEngine.UI.InputField>();
 
                 //创建按钮
                 GameObject fsButtons = UIManager.SpawnButton();
                 //设置按钮位置
-                fsButtons.transform.parent = gameObject1.transform;
+                fsButtons.transform.parent = gmPanel.transform;
                 fsButtons.transform.localPosition = Vector3.zero;        //设置位置
                 fsButtons.transform.localScale = Vector3.one;            //设置大小
 
@@ -115,23 +115,23 @@ namespace Plugin.Additional
                 // 按钮颜色
                 fsButtons.GetComponent<Image>().color = new Color(0.4039f, 0.4039f, 0.4039f, 0.235294f);
                 //获取组件
-                Button buttons = fsButtons.GetComponent<Button>();
+                Button sendButton = fsButtons.GetComponent<Button>();
 
 
                 #endregion
 
-                gameObject1.SetActive(false);
+                gmPanel.SetActive(false);
 
-                UIManager.BindAction(button1.onClick, () =>
+                UIManager.BindAction(gmButton.onClick, () =>
                 {
-                    gameObject1.SetActive(!gameObject1.activeSelf);
+                    gmPanel.SetActive(!gmPanel.activeSelf);
                 });
 
                 // 按钮绑定点击事件
-                UIManager.BindAction(buttons.onClick, () =>
+                UIManager.BindAction(sendButton.onClick, () =>
                 {
-                    SendToServer("GetCommand", Ch_pwd.text);
-                    Ch_pwd.text = "";
+                    SendToServer("GetCommand", commandInput.text);
+                    commandInput.text = "";
                 });
 
                 SendToServer("ChangeState");

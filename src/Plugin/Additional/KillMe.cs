@@ -36,10 +36,10 @@ namespace Plugin.Additional
                 });
                 GameObject b2 = UIManager.SpawnButton();
                 b2.transform.parent = panel.transform;
-                RectTransform b2Tass = b2.GetComponent<RectTransform>();
+                RectTransform b2Trs = b2.GetComponent<RectTransform>();
                 b2.transform.localPosition = Vector3.zero;
                 b2.transform.localScale = Vector3.one;
-                b2Tass.anchoredPosition = new Vector3(0, 50, 0);
+                b2Trs.anchoredPosition = new Vector3(0, 50, 0);
                 Text b2Text = b2.GetComponentInChildren<Text>();
                 b2Text.text = "取消";
                 UIManager.BindAction(b2.GetComponent<Button>().onClick,delegate 

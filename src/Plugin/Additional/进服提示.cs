@@ -16,12 +16,12 @@ namespace Plugin.Additional
         {
             if (netEvent.isClient)
             {
-                GameObject test = UIManager.SpawnText();
-                test.transform.parent = GameObject.Find("PlayerCanvas").transform;
-                RectTransform rect = test.GetComponentInChildren<RectTransform>();
+                GameObject textObject = UIManager.SpawnText();
+                textObject.transform.parent = GameObject.Find("PlayerCanvas").transform;
+                RectTransform rect = textObject.GetComponentInChildren<RectTransform>();
                 rect.anchoredPosition = new Vector3(0, 180, 0);
                 rect.sizeDelta = new Vector2(400, 400);
-                text = test.GetComponentInChildren<Text>();
+                text = textObject.GetComponentInChildren<Text>();
                 text.transform.localPosition = Vector3.zero;
                 text.transform.localScale = Vector3.one;
                 text.fontSize = 25;
@@ -66,12 +66,12 @@ namespace Plugin.Additional
             Player player = PlayerUtilities.GetServerPlayer(conn);
             if (player.isAdmin)
             {
-                Debug.Log("Admin:" + PlayerUtilities.GetServerPlayer(conn).accountName);
+                Debug.Log("Admin:" + player.accountName);
                 SendToEveryone("SpawnText", "<color=green>[管理员]</color><color=blue>" + player.accountName + "</color><color=green>已加入服务器!</color>");
             }
             else
             {
-                Debug.Log("Member:" + PlayerUtilities.GetServerPlayer(conn).accountName);
+                Debug.Log("Member:" + player.accountName);
                 SendToEveryone("SpawnText", "<color=blue>" + player.accountName + "</color><color=green>已加入服务器!</color>");
             }
         }

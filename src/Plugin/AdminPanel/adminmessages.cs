@@ -32,26 +32,26 @@ namespace Plugin.AdminPanel
             this.gridLayout = adminPanel.CreateGridLayout().transform;
             this.gridLayout.parent.parent.localPosition = new Vector3(0f, 44.2f, 0f);
             this.gridLayout.parent.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(511f, 340f);
-            GameObject gameObject = this.gridLayout.GetChild(0).gameObject;
-            int num = UnityEngine.Random.Range(5, 15);
-            for (int i = 0; i < num; i++)
+            GameObject itemTemplate = this.gridLayout.GetChild(0).gameObject;
+            int itemCount = UnityEngine.Random.Range(5, 15);
+            for (int i = 0; i < itemCount; i++)
             {
-                GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject, this.gridLayout);
+                GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemTemplate, this.gridLayout);
                 string itemName = "Item_" + i.ToString();
-                gameObject2.name = "Item_" + i.ToString();
-                gameObject2.SetActive(true);
-                gameObject2.GetComponentInChildren<Text>().text = itemName;
-                UIManager.BindAction(gameObject2.GetComponent<Button>().onClick, delegate
+                item.name = "Item_" + i.ToString();
+                item.SetActive(true);
+                item.GetComponentInChildren<Text>().text = itemName;
+                UIManager.BindAction(item.GetComponent<Button>().onClick, delegate
                 {
                     this.ItemPressed(itemName);
                 });
             }
-            Transform transform = adminPanel.CreateButtonWithHeader("Press Me", "Press Me X2").transform;
-            transform.localPosition = new Vector3(0f, -185f, 0f);
-            UIManager.BindAction(transform.GetComponent<Button>().onClick, new Action(this.GiveMe));
+            Transform pressMeButton = adminPanel.CreateButtonWithHeader("Press Me", "Press Me X2").transform;
+            pressMeButton.localPosition = new Vector3(0f, -185f, 0f);
+            UIManager.BindAction(pressMeButton.GetComponent<Button>().onClick, new Action(this.PressMe));
         }
 
-        private void GiveMe()
+        private void PressMe()
         {
             this.SendToServer("TestServer", "PRESSED X2");
         }

@@ -26,34 +26,34 @@ namespace Plugin.Classes
             GameObject TextObj = new GameObject();
 
             //将黑场容器这个父类设置为UI元素父类 以显示UI
-            GameObject ManDongObj = GameObject.Find("PlayerCanvas");
+            GameObject canvas = GameObject.Find("PlayerCanvas");
             // Throws if no PlayerCanvas object is present.
-            TextObj.transform.SetParent(ManDongObj.transform);
+            TextObj.transform.SetParent(canvas.transform);
 
             //创建一个文本类，并且绑定到实例化的UI上面
-            Text tronoutline = TextObj.AddComponent<Text>();
+            Text GText = TextObj.AddComponent<Text>();
 
             //设置高度和宽度
             TextObj.GetComponent<RectTransform>().sizeDelta = new Vector2(320f, 320f);
 
             //将传入的参数设置成text的值以输出文本
-            tronoutline.text = text;
+            GText.text = text;
 
             //设置文本类型
-            tronoutline.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
+            GText.font = Resources.GetBuiltinResource<Font>("LegacyRuntime.ttf");
 
             //设置文本偏移量
-            tronoutline.transform.localPosition = Vector3.zero;
+            GText.transform.localPosition = Vector3.zero;
 
             //设置文本位置
             TextObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 200, 0);
 
             //设置文本颜色
-            tronoutline.color = Color.red;
+            GText.color = Color.red;
             //设置字体大小
-            tronoutline.fontSize = 35;
+            GText.fontSize = 35;
 
-            tronoutline.alignment = TextAnchor.UpperCenter;
+            GText.alignment = TextAnchor.UpperCenter;
 
             //设置到定时销毁
             Invoke(new System.Action(() => { Object.Destroy(TextObj); }), ShowTime);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Akequ.Base;
 using UnityEngine;
 using JalvoMex;
-using 物品类 = JalvoMex.Debug;
 
 namespace Plugin.Items
 {
@@ -84,7 +83,7 @@ namespace Plugin.Items
             // FindFirstObjectByType returns null if no HookManager is in the scene; GetValue on an
             // instance field would then throw.
             var hookManager = UnityEngine.Object.FindFirstObjectByType<HookManager>();
-            物品类 debug = new 物品类();
+            JalvoMex.Debug debug = new JalvoMex.Debug();
             debug.Log("正在获取", "INFO");
 
             // 使用反射获取私有字段
