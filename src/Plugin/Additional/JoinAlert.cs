@@ -51,8 +51,7 @@ namespace Plugin.Additional
             {
                 if (isHide != true)
                 {
-                    float deltaTime = Time.deltaTime;
-                    Hide -= deltaTime;
+                    Hide -= Time.deltaTime;
                     // Sent every frame while the panel is shown. AsyncTime sends a second message
                     // in the same frame.
                     SendToServer("SendData", "ToInt:" + Convert.ToInt32(Hide).ToString() + " Float:" + Hide.ToString());

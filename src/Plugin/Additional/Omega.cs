@@ -31,9 +31,7 @@ namespace Plugin.Additional
             {
                 if (Omega_Is_Open)
                 {
-                    float delta;
-                    delta = Time.deltaTime;
-                    run -= delta;
+                    run -= Time.deltaTime;
                     // 时间倒计时开始
                     if (run <= 0)
                     {

@@ -115,8 +115,7 @@ namespace Plugin.Additional
             // 由服务端计时并选出事件，所有客户端运行同一个事件
             if (netEvent.isServer)
             {
-                float t = Time.deltaTime;
-                jg -= t;
+                jg -= Time.deltaTime;
                 if (jg <= 0)
                 {
                     int select = UnityEngine.Random.Range(0, Events.Count);

@@ -15,7 +15,7 @@ namespace Plugin.AdminPanel
         public override void Init()
         {
             Debug.Log("Init");
-            if(adminPanel.isClient == true)
+            if(adminPanel.isClient)
             {
                 this.OnOpen();
             }
@@ -38,7 +38,7 @@ namespace Plugin.AdminPanel
             {
                 GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemTemplate, this.gridLayout);
                 string itemName = "Item_" + i.ToString();
-                item.name = "Item_" + i.ToString();
+                item.name = itemName;
                 item.SetActive(true);
                 item.GetComponentInChildren<Text>().text = itemName;
                 UIManager.BindAction(item.GetComponent<Button>().onClick, delegate

@@ -195,8 +195,7 @@ namespace Plugin.Classes
             {
                 Debug.Log("刷新中");
                 canSpawn = false;
-                Player[] players = ClassifiedCore.API.Players.GetAllPlayer();
-                foreach (Player p in players)
+                foreach (Player p in ClassifiedCore.API.Players.GetAllPlayer())
                 {
                     if (p.playerClass.GetTeamID() == "Spectator")
                     {
@@ -212,8 +211,7 @@ namespace Plugin.Classes
         {
             if (!canSpawn)
             {
-                float time = Time.deltaTime;
-                CD -= time;
+                CD -= Time.deltaTime;
                 // CD is reset to a flat 180 rather than having the overshoot added back. For
                 // example, 0.01 left minus a 0.02 frame gives -0.01, and the next cooldown still
                 // starts at 180.

@@ -79,7 +79,6 @@ namespace Plugin.Items
         {
             model.SetActive(true);
             player.SetHandAnim(4);
-            Vector3 vector = player.transform.position;
             // FindFirstObjectByType returns null if no HookManager is in the scene; GetValue on an
             // instance field would then throw.
             var hookManager = UnityEngine.Object.FindFirstObjectByType<HookManager>();
